@@ -64,7 +64,7 @@ public class QuitGameManager : MonoBehaviour
 
         if (Input.touches.Length > 0 && Input.touches[0].phase == TouchPhase.Ended)
         {
-            ray = Camera.main.ScreenPointToRay((Input.touches[0].position));
+            ray = Camera.main.ScreenPointToRay(Input.touches[0].position);
         }
         else if (Input.GetMouseButtonUp(0))
         {
